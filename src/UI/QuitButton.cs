@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+public class AnimatedQuitButton : MonoBehaviour
+{
+    void AnimationFinished() {
+        Application.Quit();
+    }
+}
