@@ -215,7 +215,7 @@ public static class Scenes
         return $"scene Game | screens: {string.Join(", ", screens)} | timer '{Find("timer").Get<TMP_Text>().text}' | "
             + (score.activeSelf ? score.Get<TMP_Text>().text : "no score") + (Game.isPaused ? " | paused" : " | running")
             + $" | cursor {Cursor.lockState}{(Cursor.visible ? "" : " hidden")} | "
-            + (sledge.activeSelf ? "sledge " + sledge.Get<Hammerhandler>().swingState : "duct tape")
+            + (sledge.activeSelf ? "sledge " + sledge.Get<Hammerhandler>().swingState : Find("duct tape").activeSelf ? "duct tape" : "no tool")
             + (Find("goal(Clone)") != null ? " | goal shown" : "") + " | " + string.Join(", ", things)
             + $" | player at {player.position.x:0.0} {player.position.z:0.0}, looks {Degrees(Math.Atan2(look.x, look.z))} {Degrees(-Math.Asin(look.y))}";
     }
