@@ -190,7 +190,8 @@ public static class Scenes
                 break;
             case "hit":
                 var outline = Find(a[1]).Get<destructibleObject>().outlineObject.Get<Collider>();
-                if (outline && Find("head").activeInHierarchy) Find("head").SendMessage("OnTriggerEnter", outline);
+                var head = Find("head");
+                if (outline && head.activeInHierarchy) head.SendMessage("OnTriggerEnter", outline);
                 Engine.Frame();
                 break;
             default: return "commands: wait S | click [NAME] | press [NAME] | release | esc | walk X Z S | look X Y | hit NAME";
@@ -203,8 +204,8 @@ public static class Scenes
     {
         if (Engine.scene == "Menu")
             return "scene Menu | " + (Find("plate").activeSelf ? "plate whole" : $"plate split, {Engine.objects.Count(o => o.name.StartsWith("plate.") && o.activeSelf)} pieces");
-        var screens = Engine.objects.Where(o => o.Get<CanvasGroup>()?.alpha > 0)
-            .Select(o => o.Get<CanvasGroup>().alpha < 1 ? $"{o.name} {o.Get<CanvasGroup>().alpha:0.00}" : o.name);
+        var screens = Engine.objects.Select(o => (o.name, o.Get<CanvasGroup>()?.alpha ?? 0)).Where(s => s.Item2 > 0)
+            .Select(s => s.Item2 < 1 ? $"{s.name} {s.Item2:0.00}" : s.name);
         var score = Find("score");
         var sledge = Find("sledge");
         var things = Engine.objects.Select(o => o.Get<destructibleObject>()).Where(d => d).Select(d =>
