@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Each test starts the game anew (the Menu scene, Game's pause state as at launch), plays it through the example's
-// commands and checks the line the screen shows and what the speakers played. Game.score is static: tests compare what they add.
+// commands and checks the line the screen shows and what the speakers played.
 public class JobTests
 {
     readonly StringWriter speakers = new();
@@ -121,10 +121,13 @@ public class JobTests
     public void PieceCarriedToItsPlaceIsSetAndScores()
     {
         Play("click start", "click ready", "click", "hit vase", "wait 11", "click ready");
-        float before = Game.score;
         Assert.Contains("goal shown", Play("press vase.1"));
         Assert.Contains("vase broken, 1/3 set", Play("walk 0 1 2", "release"));
-        Assert.InRange(Game.score - before, 200, 250);
+        float first = Game.score;
+        Assert.InRange(first, 200, 250);
+        Play("walk 0 -1 2", "wait 20", "press vase.2", "walk 0 1 2", "release");
+        Assert.Equal(first, Game.score - first, 3);
+        Assert.Contains("Score: 0 |", Play("wait 31", "click again", "click ready", "wait 11"));
     }
 
     [Fact]
@@ -143,9 +146,9 @@ public class JobTests
     [Fact]
     public void ScoreShowsRounded()
     {
-        float whole = Mathf.Round(Game.score);
-        Game.score = whole + 0.6f;
-        Assert.Contains($"Score: {whole + 1} |", Play("click start", "click ready", "wait 11"));
+        Play("click start");
+        Game.score = 0.6f;
+        Assert.Contains("Score: 1 |", Play("click ready", "wait 11"));
     }
 
     [Fact]

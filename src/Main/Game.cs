@@ -51,6 +51,7 @@ public class Game : MonoBehaviour
     void Start()
     {
         audioSource = GetComponent<AudioSource>();
+        score = 0;
 
         onChangePause += (bool newIsPaused) => {
             isPaused = newIsPaused;

@@ -7,7 +7,7 @@ public class pickUp : MonoBehaviour
     public GameObject handPos;
     public GameObject goalCylinder;
     public Vector3 centerOfGoal;
-    public float innacuracyRotationMultiplier = .00002f;
+    public float innacuracyRotationMultiplier = .02f;
     Quaternion innacuracyDeviation = new Quaternion(0,0,0,0);
     Quaternion innacuracyGoal;
     bool correctlyPlaced;
@@ -73,7 +73,7 @@ public class pickUp : MonoBehaviour
 
         //this section simulates the innacuracy of placing
             Debug.Log(timer);
-            timer += innacuracyRotationMultiplier * Time.time;
+            timer += innacuracyRotationMultiplier * Time.deltaTime;
             if(timer > 1)
             {
                 timer = 1;
