@@ -8,7 +8,7 @@ public class destructibleObject : MonoBehaviour
     private Vector3[] originalPositions = new Vector3[10];
     private Quaternion[] originalRotations = new Quaternion[10];
     public GameObject handPosition;
-    private pickUp[] script = new pickUp[10];
+    private pickUp[] pickUpScripts = new pickUp[10];
     public GameObject goalCylinder;
 
     public enum ObjectType {Wood, Porcelain};
@@ -86,9 +86,9 @@ public class destructibleObject : MonoBehaviour
                 try
                 {
                     destructibleComponents[i].AddComponent<pickUp>();
-                    script[i] = destructibleComponents[i].GetComponent<pickUp>();
-                    script[i].initiateValues(originalPositions[i], originalRotations[i], handPosition, goalCylinder);
-                    script[i].onPlacedPiece += (float perfectionPercentage) => {
+                    pickUpScripts[i] = destructibleComponents[i].GetComponent<pickUp>();
+                    pickUpScripts[i].initiateValues(originalPositions[i], originalRotations[i], handPosition, goalCylinder);
+                    pickUpScripts[i].onPlacedPiece += (float perfectionPercentage) => {
                         var scoreToAdd = objectWorth / (destructibleComponents.Length+1) * perfectionPercentage;
                         Game.score += scoreToAdd;
                         Debug.Log(Game.score);

@@ -11,7 +11,7 @@ public class pickUp : MonoBehaviour
     Quaternion innacuracyDeviation = new Quaternion(0,0,0,0);
     Quaternion innacuracyGoal;
     bool correctlyPlaced;
-    bool holdingObjecct;
+    bool holdingObject;
     float timer;
     float holdTime;
     GameObject goal;
@@ -29,7 +29,7 @@ public class pickUp : MonoBehaviour
 
     void Update()
     {
-        if (holdingObjecct) {
+        if (holdingObject) {
             checkMouse();
         }
     }
@@ -58,7 +58,7 @@ public class pickUp : MonoBehaviour
             GetComponent<MeshCollider>().enabled = false;
             GetComponent<Rigidbody>().useGravity = false;
             transform.position = handPos.transform.position;
-            holdingObjecct = true;
+            holdingObject = true;
             timer = 0;
             innacuracyGoal = Random.rotation;
             Debug.Log("randomRotation: " + innacuracyGoal);
@@ -82,11 +82,11 @@ public class pickUp : MonoBehaviour
             transform.rotation = innacuracyDeviation;
 
         //this section is checking the distance to the goal
-            Vector3 temp = transform.position;
-            Vector3 temp2 = theDest;
-            temp.y = 0;
-            temp2.y = 0;
-            float distance = Vector3.Distance(temp, temp2);
+            Vector3 flatPosition = transform.position;
+            Vector3 flatDest = theDest;
+            flatPosition.y = 0;
+            flatDest.y = 0;
+            float distance = Vector3.Distance(flatPosition, flatDest);
             Debug.Log("Distance to goal: " + distance);
             //if the distance is less than 1, the piece has been correctly placed
             if (distance < 1) {
@@ -107,7 +107,7 @@ public class pickUp : MonoBehaviour
             transform.parent = null;
             GetComponent<Rigidbody>().useGravity = true;
             GetComponent<MeshCollider>().enabled = true;
-            holdingObjecct = false;
+            holdingObject = false;
         }
         Destroy(goal, .1f);
     }
