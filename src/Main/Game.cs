@@ -40,8 +40,8 @@ public class Game : MonoBehaviour
     public GameObject ducttape;
 
     void OnDestroy() {
-        foreach(System.Action<bool> listner in onChangePause.GetInvocationList()) {
-            onChangePause -= listner;
+        foreach(System.Action<bool> listener in onChangePause.GetInvocationList()) {
+            onChangePause -= listener;
         }
     }
 
@@ -128,7 +128,7 @@ public class Game : MonoBehaviour
         if (!isPaused) {
             if(this.timerCount != null) {
                 this.timerCount -= Time.deltaTime;
-                timerText.text = System.Math.Round((double)timerCount.Value).ToString();
+                timerText.text = System.Math.Round(timerCount.Value).ToString();
                 if(this.timerCount <= 0) {
                     LoadNextScreen();
                     timerText.text = "";

@@ -64,8 +64,7 @@ public class Hammerhandler : MonoBehaviour
     }
 
     void onClick() {
-        AudioClip clip = hammerSounds[Random.Range(0, hammerSounds.Count)];
-        audioSource.clip = clip;
+        audioSource.clip = hammerSounds[Random.Range(0, hammerSounds.Count)];
         audioSource.time = 0.25f;
         audioSource.Play();
         swingState = SwingState.Swinging;
